@@ -56,11 +56,8 @@ namespace ROTA2 {
         protected ItemBase(string token, string name, string pickup, string description, string lore, params Stat[] stats)
             : base(token, name, pickup, description, lore, stats.SelectMany(stat => new object[] { stat.Base, stat.PerStack }).ToArray()) {
             Stats = stats;
-            ItemDef.name = token;
             ItemDef.nameToken = token + "_NAME";
-            ItemDef.pickupToken = token + "_PICKUP";
             ItemDef.descriptionToken = token + "_DESCRIPTION";
-            ItemDef.loreToken = token + "_LORE";
         }
     }
 

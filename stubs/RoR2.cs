@@ -36,9 +36,7 @@ namespace RoR2 {
 
     public class ItemDef : ScriptableObject {
         public string nameToken;
-        public string pickupToken;
         public string descriptionToken;
-        public string loreToken;
     }
 
     public class BuffDef : ScriptableObject { }
