@@ -52,11 +52,11 @@ namespace Rota2Zh {
                 // Throws if the base plugin or its type is missing. The catch below then undoes
                 // all hooks, so the game keeps its English text.
                 Assembly baseAssembly = Chainloader.PluginInfos[BaseGuid].Instance.GetType().Assembly;
-                Type types = baseAssembly.GetType("ROTA2.Plugin", true);
+                Type basePlugin = baseAssembly.GetType("ROTA2.Plugin", true);
                 foreach (string category in new[] { "Items", "Equipment", "Buffs" }) {
                     // Reads the static Items, Equipment and Buffs collections of the base plugin.
                     // A null collection is skipped rather than treated as an error.
-                    var values = AccessTools.Field(types, category).GetValue(null) as System.Collections.IEnumerable;
+                    var values = AccessTools.Field(basePlugin, category).GetValue(null) as System.Collections.IEnumerable;
                     if (values == null) continue;
                     foreach (object value in values) {
                         // Entries are matched by the runtime type's full name, so a renamed base
@@ -66,12 +66,12 @@ namespace Rota2Zh {
                             if (entry.Owner == owner) activeTokens.Add(entry.Token);
                         }
                         if (category == "Buffs") {
-                            BuffDef reference = AccessTools.Field(value.GetType(), "BuffDef").GetValue(value) as BuffDef;
-                            if (reference) {
+                            BuffDef buffDef = AccessTools.Field(value.GetType(), "BuffDef").GetValue(value) as BuffDef;
+                            if (buffDef) {
                                 foreach (Entry entry in Translation.All) {
                                     // If several entries share an owner, the last one becomes the
                                     // buff title.
-                                    if (entry.Owner == owner) buffNames[reference] = entry.Chinese;
+                                    if (entry.Owner == owner) buffNames[buffDef] = entry.Chinese;
                                 }
                             }
                         }
