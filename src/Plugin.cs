@@ -151,39 +151,39 @@ namespace Rota2Zh {
                 Language.currentLanguage.GetLocalizedStringByToken("ITEM_ASSAULT_CUIRASS_NAME"));
         }
 
-        static void AfterLookup(Language __instance, string __0, ref string __result) {
+        static void AfterLookup(Language language, string token, ref string result) {
             // Runs only for zh-CN lookups of tokens owned by the base mod. All other tokens pass
             // through unchanged.
-            if (!Chinese || __instance == null || __instance.name != "zh-CN" || !instance.activeTokens.Contains(__0)) return;
+            if (!Chinese || language == null || language.name != "zh-CN" || !instance.activeTokens.Contains(token)) return;
             try {
                 Language english = Language.english;
-                if (english == null || english == __instance) return;
-                string source = english.GetLocalizedStringByToken(__0);
+                if (english == null || english == language) return;
+                string source = english.GetLocalizedStringByToken(token);
                 // When the English text is missing or echoes the token, there is nothing to
                 // translate, and the result stays as returned.
-                if (string.IsNullOrEmpty(source) || source == __0) return;
+                if (string.IsNullOrEmpty(source) || source == token) return;
                 // The key includes the current English text, so the same token with different
                 // numbers gets a separate cache entry. The NUL separator keeps token and text
                 // apart.
-                string key = __0 + "\0" + source;
+                string key = token + "\0" + source;
                 if (instance.cache.TryGetValue(key, out string cached)) {
-                    __result = cached;
+                    result = cached;
                     return;
                 }
-                if (Translation.TryTranslate(__0, source, out string translated)) {
+                if (Translation.TryTranslate(token, source, out string translated)) {
                     // Once the cache holds more than 1024 entries it is cleared completely, which
                     // bounds memory.
                     if (instance.cache.Count > 1024) instance.cache.Clear();
                     instance.cache[key] = translated;
-                    __result = translated;
-                } else if (instance.warned.Count < 100 && instance.warned.Add(__0)) {
-                    instance.Logger.LogWarning("Unrecognized source text left unchanged: " + __0 +
+                    result = translated;
+                } else if (instance.warned.Count < 100 && instance.warned.Add(token)) {
+                    instance.Logger.LogWarning("Unrecognized source text left unchanged: " + token +
                         ". Check the supported ROTA2 version.");
                 }
             } catch (Exception exception) {
                 // Failures such as a regex timeout are logged once per token, and the original
                 // text is kept.
-                if (instance.warned.Add(__0)) instance.Logger.LogWarning("Skipped token " + __0 + ": " + exception.Message);
+                if (instance.warned.Add(token)) instance.Logger.LogWarning("Skipped token " + token + ": " + exception.Message);
             }
         }
 
