@@ -4,7 +4,7 @@ namespace Rota2Zh;
 
 internal static class GeneratedData
 {
-    /// <summary>Parent token prefix, token, English, Simplified Chinese.</summary>
+    /// <summary>Owner type, token, English, Simplified Chinese.</summary>
     internal static readonly Entry[] Entries =
     {
         new Entry("ROTA2.Items.AeonDisk",
